@@ -1,0 +1,7 @@
+namespace BRARERIX.Data.Models;
+
+public enum WaterOrSewer
+{
+    Water = 91,
+    Sewer = 92
+}
