@@ -81,7 +81,8 @@ namespace BRARERIX.Data.Repositories
             var query = _queryFactory.Query(_tableName)
                 .SelectRaw($"MAX({_idColumnName})");
 
-            int lastId = _queryFactory.FirstOrDefault<int>(query, transaction);
+            // Prázdná tabulka vrací NULL, tedy 0
+            int lastId = _queryFactory.FirstOrDefault<int?>(query, transaction) ?? 0;
 
             return lastId;
         }
@@ -93,7 +94,7 @@ namespace BRARERIX.Data.Repositories
         }
 
         /// <summary>
-        /// SoftDelete se provadi nastaveni DTO na currentstatus=80
+        /// SoftDelete se provadi nastaveni DTO na akt=80
         /// </summary>
         /// <param name="id"></param>
         /// <returns>Počet upravených záznamů</returns>
@@ -101,7 +102,7 @@ namespace BRARERIX.Data.Repositories
         {
             Query query = _queryFactory.Query(_tableName)
                .Where(_idColumnName, id)
-               .AsUpdate(new { currentstatus = 80 });
+               .AsUpdate(new { akt = 80 });
 
             int affectedRows = _queryFactory.Execute(query);
             return affectedRows;

@@ -64,7 +64,7 @@ public class WaterRepository : BaseRepository<WaterDTO>
         var query = _queryFactory.Query("aapolvod as v")
                 .Join("aasezfps as f", "v.idaasezfps", "f.idaasezfps", "=", "inner join")
                 .Join("aasezsub as s", "f.idaasezsub", "s.idaasezsub", "=", "inner join")
-                .Select("v.idaasezfps", "v.idaapolvod", "v.datumOdectu", "v.stav1", "v.stav2", "s.nazev", "f.vs")
+                .Select("v.idaasezfps", "v.idaapolvod", "v.idaapolfps", "v.idaapolfps_stocne", "v.idaapolfps_pronajem", "v.datumOdectu", "v.stav1", "v.stav2", "s.nazev", "f.vs")
                 .SelectRaw("ISNULL(v.vodne, 0) as vodne, ISNULL(v.stocne, 0) as stocne, ISNULL(v.pronajem, 0) as pronajem, ISNULL(celkem, 0) as celkem")
                 .Where("v.akt", 10)
                 .OrderByDesc("v.datumOdectu");

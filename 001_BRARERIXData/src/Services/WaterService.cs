@@ -5,7 +5,6 @@ using System.Linq;
 using BRARERIX.Data.Models;
 using BRARERIX.Data.Extensions;
 using CsvHelper;
-using BRARERIX.Data.Mappers;
 using System.IO;
 using System.Threading.Channels;
 
