@@ -16,7 +16,10 @@ namespace brivanix
             // Both calls must run before the first window is created. SystemAware scales to the
             // primary monitor's DPI at startup.
             System.Windows.Forms.Application.SetCompatibleTextRenderingDefault(false);
+#if NETCOREAPP3_0_OR_GREATER
+            // .NET Framework 4.8 has no SetHighDpiMode.
             System.Windows.Forms.Application.SetHighDpiMode(System.Windows.Forms.HighDpiMode.SystemAware);
+#endif
         }
     }
 }
