@@ -11,6 +11,7 @@ using SqlServerStandIn;
 var builder = WebApplication.CreateBuilder(args);
 // Statické soubory Blazoru i při spuštění z výstupu sestavení (spouštěč startuje přímo brarerix24).
 builder.WebHost.UseStaticWebAssets();
+builder.Services.AddRazorComponents().AddInteractiveServerComponents();
 Program.AddServices(builder.Services, builder.Configuration);
 
 var app = builder.Build();
@@ -22,12 +23,11 @@ app.Run();
 public partial class Program
 {
     /// <summary>
-    /// Služby aplikace: komponenty, okna zpráv, jedno spojení na scope (SQL Server, nebo jeho
+    /// Služby stránek: okna zpráv, jedno spojení na scope (SQL Server, nebo jeho
     /// stand-in podle nastavení SqlServerStandIn), QueryFactory na témže spojení, repozitáře a služby.
     /// </summary>
     public static void AddServices(IServiceCollection services, IConfiguration configuration)
     {
-        services.AddRazorComponents().AddInteractiveServerComponents();
         services.AddScoped<IHxMessageBoxService, HxMessageBoxService>();
         services.AddScoped<IDbConnection>(_ => configuration.GetValue<bool>("SqlServerStandIn")
             ? new SqlServerStandInConnection(configuration.GetConnectionString("SqlServerStandIn")!)
