@@ -18,10 +18,10 @@ public static class StandInDatabase
         .Build();
 
     /// <summary>Služby tak, jak je registruje Program.</summary>
-    public static IServiceProvider NewServices()
+    public static IServiceProvider NewServices(IConfiguration configuration)
     {
         var services = new ServiceCollection().AddLogging();
-        Program.AddServices(services, NewConfiguration());
+        Program.AddServices(services, configuration);
         return services.BuildServiceProvider();
     }
 

@@ -10,7 +10,7 @@ namespace BRARERIX.Tests.Data;
 
 public class WaterServiceTests
 {
-    private readonly IServiceProvider services = StandInDatabase.NewServices();
+    private readonly IServiceProvider services = StandInDatabase.NewServices(StandInDatabase.NewConfiguration());
     private WaterService Service => services.GetRequiredService<WaterService>();
     private QueryFactory Db => services.GetRequiredService<QueryFactory>();
 

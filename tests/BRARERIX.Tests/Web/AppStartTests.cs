@@ -17,9 +17,7 @@ public class AppStartTests
     public async Task W6_TheStartedAppServesEveryPageWithTheMenu()
     {
         var configuration = StandInDatabase.NewConfiguration();
-        var services = new ServiceCollection().AddLogging();
-        Program.AddServices(services, configuration);
-        services.BuildServiceProvider().GetRequiredService<WaterService>().ImportWater(
+        StandInDatabase.NewServices(configuration).GetRequiredService<WaterService>().ImportWater(
             [StandInDatabase.WaterRow("1001", DateTime.Today)], DateTime.Today, DateTime.Today, 13, 99, WaterOrSewer.Water, 23);
 
         var webDir = AppContext.BaseDirectory.Replace(Path.Combine("tests", "BRARERIX.Tests"), "003_BRARERIXWebComponents");
