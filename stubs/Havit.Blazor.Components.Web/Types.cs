@@ -58,6 +58,7 @@ namespace Havit.Blazor.Components.Web.Bootstrap
         [Parameter] public EventCallback<TValue> ValueChanged { get; set; }
 
         protected abstract string InputType { get; }
+        protected virtual string? Step => null;
         protected virtual string? FormatValue() => BindConverter.FormatValue(Value, CultureInfo.InvariantCulture)?.ToString();
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
@@ -71,7 +72,7 @@ namespace Havit.Blazor.Components.Web.Bootstrap
             builder.OpenElement(5, "input");
             builder.AddAttribute(6, "type", InputType);
             builder.AddAttribute(7, "class", "form-control");
-            builder.AddAttribute(8, "step", InputType == "number" ? "any" : null);
+            builder.AddAttribute(8, "step", Step);
             builder.AddAttribute(9, "value", FormatValue());
             builder.AddAttribute(10, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, OnChangeAsync));
             builder.CloseElement();
@@ -98,6 +99,7 @@ namespace Havit.Blazor.Components.Web.Bootstrap
         [Parameter] public int? Decimals { get; set; }
 
         protected override string InputType => "number";
+        protected override string? Step => "any";
         protected override string? FormatValue() => Value is IFormattable number
             ? number.ToString(Decimals is int decimals ? "F" + decimals : null, CultureInfo.InvariantCulture) : null;
     }

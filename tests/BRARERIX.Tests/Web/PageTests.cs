@@ -114,7 +114,7 @@ public class PageTests : BunitContext
     {
         var cut = Render<WaterImport>();
         cut.FindComponent<InputFile>().UploadFiles(InputFileContent.CreateFromText(
-            string.Join("\n", File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "osv.csv"))), "osv.csv"));
+            File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "osv.csv")), "osv.csv"));
 
         Click(cut, "Import");
         Assert.Equal(0, Db.Query("aapolvod").Count<int>());
