@@ -16,7 +16,13 @@ public class SqlServerStandInConnection : DbConnection
     private readonly SqliteConnection _inner;
 
     // SQLite keeps a uniqueidentifier as TEXT; Dapper reads it into Guid only through a handler.
-    static SqlServerStandInConnection() => SqlMapper.AddTypeHandler(new GuidHandler());
+    // A number expression such as ISNULL(vodne, 0) comes as INTEGER or REAL row by row; the handler
+    // for double reads either.
+    static SqlServerStandInConnection()
+    {
+        SqlMapper.AddTypeHandler(new GuidHandler());
+        SqlMapper.AddTypeHandler(new DoubleHandler());
+    }
 
     public SqlServerStandInConnection(string connectionString) => _inner = new SqliteConnection(connectionString);
 
@@ -56,6 +62,8 @@ public class SqlServerStandInConnection : DbConnection
         sql = Regex.Replace(sql, @"^\s*SELECT TOP \((@p\d+)\) (.*?);?\s*$", "SELECT $2 LIMIT $1", RegexOptions.Singleline);
         sql = Regex.Replace(sql, @"\bISNULL\(", "IFNULL(", RegexOptions.IgnoreCase);
         sql = sql.Replace("@@IDENTITY", "last_insert_rowid()");
+        // A write transaction locks the whole SQLite database (BEGIN IMMEDIATE), so table hints can go.
+        sql = sql.Replace(" WITH (UPDLOCK, HOLDLOCK)", "");
         return Regex.Replace(sql, @"\bINT IDENTITY\(1,\s*1\)", "INTEGER", RegexOptions.IgnoreCase);
     }
 
@@ -97,5 +105,11 @@ public class SqlServerStandInConnection : DbConnection
     {
         public override void SetValue(IDbDataParameter parameter, Guid value) => parameter.Value = value.ToString();
         public override Guid Parse(object value) => Guid.Parse(value.ToString()!);
+    }
+
+    private class DoubleHandler : SqlMapper.TypeHandler<double>
+    {
+        public override void SetValue(IDbDataParameter parameter, double value) => parameter.Value = value;
+        public override double Parse(object value) => Convert.ToDouble(value);
     }
 }

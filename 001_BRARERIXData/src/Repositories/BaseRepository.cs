@@ -76,9 +76,10 @@ namespace BRARERIX.Data.Repositories
         /// <returns></returns>
         public int GetLastId(IDbTransaction transaction = null)
         {
-            // Zjistím poslední ID v tabulce (MAX)
+            // Zjistím poslední ID v tabulce (MAX); zámek drží do konce transakce,
+            // aby souběžné vložení nezískalo stejné MAX
 
-            var query = _queryFactory.Query(_tableName)
+            var query = _queryFactory.Query().FromRaw($"{_tableName} WITH (UPDLOCK, HOLDLOCK)")
                 .SelectRaw($"MAX({_idColumnName})");
 
             // Prázdná tabulka vrací NULL, tedy 0
@@ -179,9 +180,10 @@ namespace BRARERIX.Data.Repositories
                     var sqlInsert = GetSql(queryInsert);
                     _logger.LogInformation("SQL Query: {SqlQuery}", sqlInsert);
 
-                    sqlInsert += $"; SELECT @@IDENTITY as ID;";
+                    // Hodnoty jdou jako parametry, ne vložené do textu SQL
+                    var compiledInsert = _sqlServerCompiler.Compile(queryInsert);
 
-                    primaryKey = (int)_queryFactory.Select(sqlInsert, null, transaction).FirstOrDefault().ID;
+                    primaryKey = (int)_queryFactory.Select(compiledInsert.Sql + "; SELECT @@IDENTITY as ID;", compiledInsert.NamedBindings, transaction).FirstOrDefault().ID;
                 }
 
                 // 4) Pokud jsem "own transaction", commit
@@ -200,6 +202,13 @@ namespace BRARERIX.Data.Repositories
                     transaction.Rollback();
                 }
                 throw;
+            }
+            finally
+            {
+                if (ownTransaction)
+                {
+                    transaction.Dispose();
+                }
             }
             // 6) Spojení raději NEzavíráme, protože může být v pooling
         }

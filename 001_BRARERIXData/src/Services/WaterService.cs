@@ -251,12 +251,12 @@ namespace BRARERIX.Data.Services
                     celkemBezDPH = row.AmountWithoutVAT,
 
                     // Vodné
-                    vodne = (float)row.WaterFeeAmount.Value,
+                    vodne = (float?)row.WaterFeeAmount,
                     vodneDPH = row.WaterFeeAmountVAT,
                     vodneBezDPH = row.WaterFeeAmountWithoutVAT,
 
                     // Stočné
-                    stocne = (float)row.SewerFeeAmount.Value,
+                    stocne = (float?)row.SewerFeeAmount,
                     stocneDPH = row.SewerFeeAmountVAT,
                     stocneBezDPH = row.SewerFeeAmountWithoutVAT,
 
@@ -271,7 +271,7 @@ namespace BRARERIX.Data.Services
                         waterDto.sazba = row.WaterRate;
 
                         // Pevná složka na vodné je pronajem
-                        waterDto.pronajem = (float)row.WaterFixedFeeAmount.Value;
+                        waterDto.pronajem = (float?)row.WaterFixedFeeAmount;
                         waterDto.pronajemDPH = row.WaterFixedAmountVAT;
                         waterDto.pronajemBezDPH = row.WaterFixedAmountWithoutVAT;
 
@@ -303,7 +303,7 @@ namespace BRARERIX.Data.Services
                         waterDto.sazbaStocne = row.SewerRate;
 
                         // Pevná složka u stokového => "pronájem" (dle zadání)
-                        waterDto.pronajem = (float)row.SewerFixedFeeAmount.Value;
+                        waterDto.pronajem = (float?)row.SewerFixedFeeAmount;
                         waterDto.pronajemDPH = row.SewerFixedAmountVAT;
                         waterDto.pronajemBezDPH = row.SewerFixedAmountWithoutVAT;
 

@@ -22,6 +22,7 @@ public class WaterServiceTests
     {
         var row = StandInDatabase.WaterRow("1003", new DateTime(2026, 3, 15));
         row.WaterOrSewer = 92;
+        row.WaterFeeAmount = null;
         row.SewerRate = 50;
         row.SewerFeeAmount = 500;
         row.SewerFeeAmountWithoutVAT = 446.43;
@@ -33,6 +34,7 @@ public class WaterServiceTests
         var water = Db.Query("aapolvod").Get<WaterDTO>().Single();
         Assert.Equal(50, water.sazbaStocne);
         Assert.Null(water.sazba);
+        Assert.Null(water.vodne);
         Assert.Equal(0, water.pronajem);
         Assert.Null(water.idaapolfps);
         Assert.Null(water.idaapolfps_pronajem);
