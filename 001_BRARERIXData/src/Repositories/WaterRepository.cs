@@ -80,6 +80,7 @@ public class WaterRepository : BaseRepository<WaterDTO>
 
     public async Task<IEnumerable<WaterDTO>> GetAllWaterItemsAsync(Query query, int? count = null, int? offset = null, CancellationToken cancellationToken = default)
     {
+        query = query.Clone();
         if (offset != null)
             query.Skip(offset.Value);
 

@@ -90,7 +90,7 @@ public partial class Water:ComponentBase
         return new GridDataProviderResult<WaterDTO>
         {
             Data = data,
-            TotalCount = data.Count()
+            TotalCount = _queryFactory.Count<int>(_query.Clone())
         };
     }
 

@@ -61,14 +61,17 @@ public partial class WaterImport
 
         try
         {
+            await using (var stream = file.OpenReadStream(512000))
             await using (var fs = new FileStream(filePath, FileMode.Create))
             {
-                await file.OpenReadStream(512000).CopyToAsync(fs);
+                await stream.CopyToAsync(fs);
             }
         }
         catch (Exception ex)
         {
             Console.WriteLine("Chyba při nahrávání souboru: " + ex.Message);
+            fileUploaded = false;
+            return;
         }
         fileUploaded = true;
     }

@@ -113,8 +113,11 @@ public class PageTests : BunitContext
     public void W5_WaterImport_ImportsTheUploadedCsvAfterTypDavky_SkippingUnknownVS()
     {
         var cut = Render<WaterImport>();
+        cut.FindComponent<InputFile>().UploadFiles(InputFileContent.CreateFromBinary(new byte[512001], "velky.csv"));
+        Assert.Empty(cut.FindAll("button")); // nad limit: soubor se nenahrál, import se nenabídne
+
         cut.FindComponent<InputFile>().UploadFiles(InputFileContent.CreateFromText(
-            File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "osv.csv")), "osv.csv"));
+            File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "osv.csv")), "voda '26.csv"));
 
         Click(cut, "Import");
         Assert.Equal(0, Db.Query("aapolvod").Count<int>());
@@ -124,7 +127,7 @@ public class PageTests : BunitContext
 
         cut.WaitForAssertion(() => Assert.Equal(2, Db.Query("aapolvod").Count<int>())); // VS 9999 nemá plátce
         var reading = Db.Query("aapolvod").Where("idaasezfps", 1).First<WaterDTO>();
-        Assert.Equal((110, 892.86, 220, "osv"), (reading.stav2, reading.vodneBezDPH, reading.pronajem, reading.obdobi));
-        Assert.Equal(4, Db.Query("aapolfps").Count<int>());
+        Assert.Equal((110, 892.86, 220, "voda '26"), (reading.stav2, reading.vodneBezDPH, reading.pronajem, reading.obdobi));
+        Assert.Equal(3, Db.Query("aapolfps").Count<int>()); // 1002 je bez pevné složky a stočného
     }
 }
