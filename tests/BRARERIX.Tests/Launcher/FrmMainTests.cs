@@ -39,7 +39,7 @@ public class FrmMainTests
         var thread = new Thread(() =>
         {
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-            var webDir = AppDomain.CurrentDomain.BaseDirectory.Replace(Path.Combine("tests", "BRARERIX.Tests"), "003_BRARERIXWebComponents").Replace("net48", "net10.0");
+            var webDir = AppDomain.CurrentDomain.BaseDirectory.Replace(Path.Combine("tests", "BRARERIX.Tests"), "BRARERIXWebComponents").Replace("net48", "net10.0");
             var form = new FrmMain(new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string>
             {
                 ["ApplicationSettings:ExePath"] = Path.Combine(webDir, "brarerix24"),

@@ -20,7 +20,7 @@ public class AppStartTests
         StandInDatabase.NewServices(configuration).GetRequiredService<WaterService>().ImportWater(
             [StandInDatabase.WaterRow("1001", DateTime.Today)], DateTime.Today, DateTime.Today, 13, 99, WaterOrSewer.Water, 23);
 
-        var webDir = AppContext.BaseDirectory.Replace(Path.Combine("tests", "BRARERIX.Tests"), "003_BRARERIXWebComponents");
+        var webDir = AppContext.BaseDirectory.Replace(Path.Combine("tests", "BRARERIX.Tests"), "BRARERIXWebComponents");
         using var app = Process.Start(new ProcessStartInfo(Path.Combine(webDir, "brarerix24"),
             ["--urls", "http://127.0.0.1:5097", "--SqlServerStandIn", "true",
              "--ConnectionStrings:SqlServerStandIn", configuration.GetConnectionString("SqlServerStandIn")!])
