@@ -28,38 +28,38 @@ namespace BRARERIX.Data.Services
         /// <returns>Počet smazaných záznamů</returns>
         public int DeleteWaterWithPrescriptions(WaterDTO dto)
         {
-            int shroutitCelkem = 0;
+            int smazanoCelkem = 0;
 
-            shroutitCelkem += _waterRepository.SoftDelete(dto.idaapolvod);
+            smazanoCelkem += _waterRepository.SoftDelete(dto.idaapolvod);
 
             if (dto.idaapolfps.HasValue)
             {
-                shroutitCelkem += _prescriptionRepository.SoftDelete(dto.idaapolfps.Value);
+                smazanoCelkem += _prescriptionRepository.SoftDelete(dto.idaapolfps.Value);
             }
 
             if (dto.idaapolfps_stocne.HasValue)
             {
-                shroutitCelkem += _prescriptionRepository.SoftDelete(dto.idaapolfps_stocne.Value);
+                smazanoCelkem += _prescriptionRepository.SoftDelete(dto.idaapolfps_stocne.Value);
             }
 
             if (dto.idaapolfps_pronajem.HasValue)
             {
-                shroutitCelkem += _prescriptionRepository.SoftDelete(dto.idaapolfps_pronajem.Value);
+                smazanoCelkem += _prescriptionRepository.SoftDelete(dto.idaapolfps_pronajem.Value);
             }
 
-            return shroutitCelkem;
+            return smazanoCelkem;
         }
 
         public int DeleteAllWaterWithPrescriptions(IEnumerable<WaterDTO> items)
         {
-            int shroutitCelkem = 0;
+            int smazanoCelkem = 0;
 
             foreach (var dto in items)
             {
-                shroutitCelkem += DeleteWaterWithPrescriptions(dto);
+                smazanoCelkem += DeleteWaterWithPrescriptions(dto);
             }
 
-            return shroutitCelkem;
+            return smazanoCelkem;
         }
 
         protected WaterDTO RecalcDPH(WaterDTO dto, bool jednotkaJesDPH, eksezcph cph)
@@ -267,7 +267,7 @@ namespace BRARERIX.Data.Services
                 // Podle WaterOrSewer (91, 92) vyplním Vodné/Stočné a nastavím i sazbu
                 switch (row.WaterOrSewer)
                 {
-                    case 91: // Vodné
+                    case (int)WaterOrSewer.Water: // Vodné
                         waterDto.sazba = row.WaterRate;
 
                         // Pevná složka na vodné je pronajem
@@ -299,7 +299,7 @@ namespace BRARERIX.Data.Services
 
                         break;
 
-                    case 92: // Stočné
+                    case (int)WaterOrSewer.Sewer: // Stočné
                         waterDto.sazbaStocne = row.SewerRate;
 
                         // Pevná složka u stokového => "pronájem" (dle zadání)
