@@ -116,7 +116,7 @@ namespace BRARERIX.Data.Repositories
 
             try
             {
-                // 1) Pokud nemám externalTransaction, začnu vlastní
+                // Pokud nemám externalTransaction, začnu vlastní
                 if (transaction == null)
                 {
                     // Otevřít spojení, pokud není
@@ -186,7 +186,7 @@ namespace BRARERIX.Data.Repositories
                     primaryKey = (int)_queryFactory.Select(compiledInsert.Sql + "; SELECT @@IDENTITY as ID;", compiledInsert.NamedBindings, transaction).FirstOrDefault().ID;
                 }
 
-                // 4) Pokud jsem "own transaction", commit
+                // Pokud jsem "own transaction", commit
                 if (ownTransaction)
                 {
                     transaction.Commit();
@@ -196,7 +196,7 @@ namespace BRARERIX.Data.Repositories
             }
             catch (Exception)
             {
-                // 5) Pokud je tady "own transaction", rollback
+                // Pokud je tady "own transaction", rollback
                 if (ownTransaction)
                 {
                     transaction.Rollback();
@@ -210,7 +210,7 @@ namespace BRARERIX.Data.Repositories
                     transaction.Dispose();
                 }
             }
-            // 6) Spojení raději NEzavíráme, protože může být v pooling
+            // Spojení raději NEzavíráme, protože může být v pooling
         }
     }
 }
